@@ -34,12 +34,12 @@ namespace PHTest
         public static String RunDosCommand(String DosCommand)
         {
              ProcessStartInfo processStart = PStartInfo.CreateCMDDosCommandProcess(DosCommand, true);
-             processStart.RedirectStandardOutput = true;
              String strOut = String.Empty;
                 
                 // the command to execute is valid
                 if (processStart != null && System.IO.File.Exists(processStart.FileName))
                 {
+                    processStart.RedirectStandardOutput = true;
                     try
                     {
                         Process p = Process.Start(processStart);
@@ -68,15 +68,31 @@ namespace PHTest
         /// Starts An Executable Process With The Values Defined In The Parameter Object.
         /// </summary>
         /// <param name="processStart">Defined Process Start Parameters</param>
-        /// <returns>Started Process ID</returns>
+        /// <param name="bMustBeUnique">Start None While One Started Here From The Same File Runs</param>
+        /// <returns>Started Process ID, Or The Running One's When It Must Be Unique</returns>
         public static UInt32 StartProcess(ProcessStartInfo processStart, bool bWait, Boolean bMustBeUnique)
         {
             // the command to execute is valid
             if (processStart != null && System.IO.File.Exists(processStart.FileName))
             {
+                // Recorded lowercased, as ContainsProcessExe looks it up.
+                String fileName = Path.GetFileName(processStart.FileName).ToLower();
+
+                if (bMustBeUnique)
+                {
+                    foreach (UInt32 runningPID in GetPIDsForProcessExe(fileName))
+                    {
+                        if (IsProcessRunning(runningPID))
+                        {
+                            return runningPID;
+                        }
+                    }
+                }
+
                 try
                 {
                     Process p = Process.Start(processStart);
+                    _StartedProcesses[(UInt32)p.Id] = fileName;
 
                     if (bWait)
                     {
@@ -256,17 +272,56 @@ namespace PHTest
         /// <summary>
         /// Gets All Running PIDs Of Managed Processes.
         /// </summary>
-        /// <returns>Always null</returns>
+        /// <returns>The PIDs Started Here Whose Process Still Runs</returns>
         public static UInt32[] AllStartedProcessIDs()
         {
-            return null;
+            List<UInt32> runningPIDs = new List<UInt32>();
+
+            foreach (UInt32 pid in _StartedProcesses.Keys)
+            {
+                if (IsProcessRunning(pid))
+                {
+                    runningPIDs.Add(pid);
+                }
+            }
+
+            return runningPIDs.ToArray();
         }
 
         /// <summary>
-        /// Does nothing.
+        /// Forgets every started PID that is not in the given array.
         /// </summary>
         public static void PerformGeneralCleanupOfAllStartedProcessIDs(UInt32[] currentlyRunningPIDs)
         {
+            List<UInt32> endedPIDs = new List<UInt32>();
+
+            foreach (UInt32 pid in _StartedProcesses.Keys)
+            {
+                if (Array.IndexOf(currentlyRunningPIDs, pid) < 0)
+                {
+                    endedPIDs.Add(pid);
+                }
+            }
+
+            foreach (UInt32 pid in endedPIDs)
+            {
+                _StartedProcesses.Remove(pid);
+            }
+        }
+
+        /// <summary>
+        /// True while a process with the PID runs.
+        /// </summary>
+        private static Boolean IsProcessRunning(UInt32 PID)
+        {
+            try
+            {
+                return !Process.GetProcessById((Int32)PID).HasExited;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         #endregion

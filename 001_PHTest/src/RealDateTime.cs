@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -85,6 +86,19 @@ namespace PHTest
 													"129.6.15.28",		//NIST Time Server #2
 													"64.90.182.55",		//Apple Time Server
 													"207.46.197.32" };		//MSN Time Server
+
+        /// <summary>
+        /// An appSettings entry NISServers (comma-separated) in the program's .config replaces
+        /// the list above; without it the list stays as it is.
+        /// </summary>
+        static RealDateTime()
+        {
+            String configuredServers = ConfigurationManager.AppSettings["NISServers"];
+            if (!String.IsNullOrEmpty(configuredServers))
+            {
+                NISServers = configuredServers.Split(',');
+            }
+        }
 
         private static string _LastNISServer = "";
         private static string LastNISServer

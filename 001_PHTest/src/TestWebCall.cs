@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Web.Services.Description;
+using System.Web.Services.Protocols;
 using System.Xml;
 using System.Xml.Serialization;
 using System.CodeDom.Compiler;
@@ -133,6 +134,9 @@ namespace PHTest
             // Turning off Expect: 100-continue makes the POST go out in one request instead of
             // waiting for the server's interim reply.
             if (sp.Expect100Continue) sp.Expect100Continue = false;
+            // The generated proxy is a SoapHttpClientProtocol; the call waits up to the saved
+            // Web Service Call Timeout.
+            ((WebClientProtocol)service).Timeout = PHRegistry.CallTimeout;
             
             Object T_Object = serviceType.InvokeMember(methodName, BindingFlags.InvokeMethod, null, service, args);
             // Throws InvalidCastException if the service returns something other than T; a null

@@ -10,7 +10,7 @@ using System.Diagnostics;
 using System.Timers;
 using PhoneHome.Lib.Support;
 using PhoneHome.Lib.Thread;
-using PhoneHome.Lib.Win32;
+using PHTest.Win32;
 
 namespace PhoneHome
 {
@@ -142,7 +142,7 @@ namespace PhoneHome
 
         void hl_RequestNavigate(object sender, RequestNavigateEventArgs e)
         {
-            Process.Start(PhoneHome.Lib.Process.PStartInfo.LaunchUrl(e.Uri.AbsoluteUri));
+            Process.Start(PHTest.PStartInfo.LaunchUrl(e.Uri.AbsoluteUri));
             // Marks navigation as handled, so the link opens through Process.Start and the
             // hyperlink does not navigate itself.
             e.Handled = true;
