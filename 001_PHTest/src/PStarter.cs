@@ -218,8 +218,8 @@ namespace PHTest
                     {
                     }
 
-                    // null means that its dead          
-                    if (procToKill == null)
+                    // null means that its dead; Mono still finds an ended child, which has exited
+                    if (procToKill == null || procToKill.HasExited)
                     {
                         return true;
                     }
