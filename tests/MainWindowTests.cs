@@ -53,13 +53,14 @@ namespace PHTest.Tests
         }
 
         [Test]
-        public void SettingsFromTheMenuShowsStoredTimeoutsAndSetToDefaultsStoresThem()
+        public void SettingsFromTheMenuShowsStoresDefaultsAndSavesTimeouts()
         {
             PHRegistry.CheckTimeout = 7000;
             PHRegistry.CallTimeout = 9000;
             Assert.IsTrue(PHRegistry.Save());
-            string shownCheckTimeout = null;
-            string shownCallTimeout = null;
+            string shownTimeouts = null;
+            string storedDefaults = null;
+            bool closedBySave = false;
 
             // The dialog is modal: this timer works it from inside its message loop.
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
@@ -71,20 +72,33 @@ namespace PHTest.Tests
                     return;
                 }
                 timer.Stop();
-                shownCheckTimeout = Control<TextBox>(settings, "txtCheckTimeout").Text;
-                shownCallTimeout = Control<TextBox>(settings, "txtCallTimeout").Text;
+                TextBox checkTimeout = Control<TextBox>(settings, "txtCheckTimeout");
+                TextBox callTimeout = Control<TextBox>(settings, "txtCallTimeout");
+                shownTimeouts = checkTimeout.Text + "/" + callTimeout.Text;
+
                 Control<Button>(settings, "btnDefaults").PerformClick();
-                Control<Button>(settings, "btnClose").PerformClick();
+                PHRegistryTests.ReadAsANewStart();
+                storedDefaults = PHRegistry.CheckTimeout + "/" + PHRegistry.CallTimeout;
+
+                checkTimeout.Text = "7100";
+                callTimeout.Text = "8100";
+                settings.FormClosing += (closingSender, closing) => closedBySave = true;
+                Control<Button>(settings, "btnSave").PerformClick();
+                if (!closedBySave)
+                {
+                    settings.Close();
+                }
             };
             timer.Start();
             _Window.MainMenuStrip.Items.Cast<ToolStripItem>().Single(item => item.Text == "Settings").PerformClick();
             timer.Dispose();
 
-            Assert.AreEqual("7000", shownCheckTimeout);
-            Assert.AreEqual("9000", shownCallTimeout);
+            Assert.AreEqual("7000/9000", shownTimeouts);
+            Assert.AreEqual("6500/6500", storedDefaults);
+            Assert.IsTrue(closedBySave);
             PHRegistryTests.ReadAsANewStart();
-            Assert.AreEqual(6500, PHRegistry.CheckTimeout);
-            Assert.AreEqual(6500, PHRegistry.CallTimeout);
+            Assert.AreEqual(7100, PHRegistry.CheckTimeout);
+            Assert.AreEqual(8100, PHRegistry.CallTimeout);
         }
 
         [Test]
