@@ -14,14 +14,14 @@ namespace PHTest.Tests
         public void BlankProductVersionOrSerialThrows()
         {
             Assert.Throws<ArgumentException>(() => new CheckActiveTwo("", "1.0", "12345"));
-            Assert.Throws<ArgumentException>(() => new CheckActiveTwo("Quadero", null, "12345"));
-            Assert.Throws<ArgumentException>(() => new CheckActiveTwo("Quadero", "1.0", ""));
+            Assert.Throws<ArgumentException>(() => new CheckActiveTwo("Acme", null, "12345"));
+            Assert.Throws<ArgumentException>(() => new CheckActiveTwo("Acme", "1.0", ""));
         }
 
         [Test]
         public void GeneratedKeyIsGroupsOfFourSeparatedByDashes()
         {
-            string key = new CheckActiveTwo("Quadero", "2.1", "12345").GenerateNewKey();
+            string key = new CheckActiveTwo("Acme", "2.1", "12345").GenerateNewKey();
 
             Assert.That(key, Does.Match("^([^-]{4}-)+[^-]{1,4}$"));
         }

@@ -6,7 +6,7 @@ namespace PHTest.Tests
     [TestFixture]
     public class ObreNixCryptographyTests
     {
-        private const string PlainText = "Quadero 2.1, serial #12345: ok?";
+        private const string PlainText = "Acme 2.1, serial #12345: ok?";
 
         private readonly ObreNixCryptography _Cryptography = new ObreNixCryptography();
 

@@ -13,7 +13,7 @@ namespace PhoneHomeExample
         [STAThread]
         static void Main(string[] args)
         {
-            string productName = args.Length > 0 ? args[0] : "Quadero";
+            string productName = args.Length > 0 ? args[0] : "Acme";
             string productVersion = args.Length > 1 ? args[1] : "1.0";
             string serialNumber = args.Length > 2 ? args[2] : "12345";
 
