@@ -41,6 +41,14 @@ namespace PHTest.Tests
         }
 
         [Test]
+        public void SymmetricModeTakesAShortPasswordAndAccentedText()
+        {
+            string encrypted = _Cryptography.EncryptText("Café Über", "secret", "Rijndael");
+
+            Assert.AreEqual("Café Über", _Cryptography.DecryptText(encrypted, "secret", "Rijndael"));
+        }
+
+        [Test]
         public void TextTooShortForAnEmbeddedKeyDecryptsToFiftyOtherCharacters()
         {
             string decrypted = _Cryptography.DecryptText("abcd");

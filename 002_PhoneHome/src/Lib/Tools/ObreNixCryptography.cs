@@ -578,7 +578,7 @@ namespace PhoneHome.Lib.Tools
             //setup
             SymmetricAlgorithm sa = null;
             sa = GetEncryptionProviderObject(encryptionMode);
-            byte[] txt = System.Text.Encoding.ASCII.GetBytes(text);
+            byte[] txt = System.Text.Encoding.UTF8.GetBytes(text);
             MemoryStream ms = new MemoryStream();
 
             //key me up
@@ -611,8 +611,12 @@ namespace PhoneHome.Lib.Tools
             //decrypt
             ICryptoTransform decrypt = sa.CreateDecryptor();
             CryptoStream cs = new CryptoStream(ms, decrypt, CryptoStreamMode.Read);
-            StreamReader sr = new StreamReader(cs);
-            return sr.ReadToEnd();
+            using (sa)
+            using (decrypt)
+            using (StreamReader sr = new StreamReader(cs))
+            {
+                return sr.ReadToEnd();
+            }
         }
 
         SymmetricAlgorithm GetEncryptionProviderObject(string encryptionMode)
@@ -670,7 +674,18 @@ namespace PhoneHome.Lib.Tools
                     break;
             }
 
-            return System.Text.Encoding.ASCII.GetBytes(tempKey);
+            //a shorter key is padded with zeros up to the next legal size
+            byte[] legalKey = System.Text.Encoding.ASCII.GetBytes(tempKey);
+            using (SymmetricAlgorithm sa = GetEncryptionProviderObject(encryptionMode))
+            {
+                int legalLength = legalKey.Length;
+                while (!sa.ValidKeySize(legalLength * 8))
+                {
+                    legalLength++;
+                }
+                Array.Resize(ref legalKey, legalLength);
+            }
+            return legalKey;
         }
 
         byte[] GetLegalVectorSize(string Key, string encryptionMode)
@@ -701,7 +716,13 @@ namespace PhoneHome.Lib.Tools
                     break;
             }
 
-            return System.Text.Encoding.ASCII.GetBytes(tempKey);
+            //a shorter vector is padded with zeros up to the block size
+            byte[] legalVector = System.Text.Encoding.ASCII.GetBytes(tempKey);
+            using (SymmetricAlgorithm sa = GetEncryptionProviderObject(encryptionMode))
+            {
+                Array.Resize(ref legalVector, sa.BlockSize / 8);
+            }
+            return legalVector;
         }
         #endregion
     }
