@@ -11,11 +11,13 @@ build_native_standins() {
     done
 }
 
-# Maps the service's and the time page's names to this machine when the line is missing (root).
+# Maps the service's and the time page's names to this machine when the line is missing (root),
+# and the IPv6 loopback's name that a host name test resolves.
 map_standin_hosts() {
     for name in services.phonehome.example tycho.usno.navy.mil; do
         grep -qxF "127.0.0.1 $name" /etc/hosts || echo "127.0.0.1 $name" >> /etc/hosts
     done
+    grep -qw ip6-localhost /etc/hosts || echo "::1 ip6-localhost" >> /etc/hosts
 }
 
 # Builds and starts the PhoneHome service, navy time and daytime stand-in; waits for port 80.

@@ -21,17 +21,19 @@ namespace PHTest.Tests
         {
             Assert.IsTrue(IPHostHelper.IsHostOrIPLocal(IPHostHelper.GetAllLocalIPAddresses()[0]));
             Assert.IsTrue(IPHostHelper.IsHostOrIPLocal(Dns.GetHostName().ToUpper()));
-            Assert.IsFalse(IPHostHelper.IsHostOrIPLocal("127.0.0.2"));
+            Assert.IsTrue(IPHostHelper.IsHostOrIPLocal("127.0.0.1"));
+            Assert.IsFalse(IPHostHelper.IsHostOrIPLocal("198.51.100.7"));
             Assert.IsFalse(IPHostHelper.IsHostOrIPLocal("other-host"));
             Assert.Throws<ArgumentException>(() => IPHostHelper.IsHostOrIPLocal(""));
         }
 
         [Test]
-        public void PortIsOpenOnlyWhereSomethingListens()
+        public void HostResolvesToItsOwnAddressAndPortIsOpenOnlyWhereSomethingListens()
         {
             IPAddress standIn = IPHostHelper.GetIpForHost(TestUrl.sPhoneHomeServer);
 
             Assert.AreEqual(IPAddress.Loopback, standIn);
+            Assert.AreEqual(IPAddress.IPv6Loopback, IPHostHelper.GetIpForHost("ip6-localhost"));
             Assert.IsTrue(IPHostHelper.IsPortOpen(standIn, 80));
             Assert.IsFalse(IPHostHelper.IsPortOpen(standIn, 1));
             Assert.IsFalse(IPHostHelper.IsPortOpen(null, 80));
@@ -56,7 +58,10 @@ namespace PHTest.Tests
             Assert.IsFalse(PathNaming.PathContainsFile(@"C:\v1.2\dir"));
             Assert.IsTrue(PathNaming.FileNameIsValid("a.txt"));
             Assert.IsFalse(PathNaming.FileNameIsValid(""));
+            Assert.IsFalse(PathNaming.FileNameIsValid("a\0b.txt"));
             Assert.IsTrue(PathNaming.IsDirectoryPathValid("/tmp/a.txt"));
+            Assert.IsTrue(PathNaming.IsDirectoryPathValid("/"));
+            Assert.IsFalse(PathNaming.IsDirectoryPathValid("/tmp/a\0b"));
             Assert.IsFalse(PathNaming.IsDirectoryPathValid(null));
             Assert.AreEqual("", PathNaming.GetPathRoot(""));
         }

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO;
 using NUnit.Framework;
 
 namespace PHTest.Tests
@@ -64,6 +65,16 @@ namespace PHTest.Tests
             PStarter.PerformGeneralCleanupOfAllStartedProcessIDs(PStarter.AllStartedProcessIDs());
             Assert.IsFalse(PStarter.ContainsProcessExe("sleep"));
             Assert.AreEqual(0, PStarter.GetFirstPIDForProcessExe("sleep"));
+        }
+
+        [Test]
+        public void RunAsScriptAndCommandGoThroughTheShell()
+        {
+            string script = Path.GetTempFileName();
+
+            Assert.IsTrue(PStartInfo.CreateCMDScriptProcess(script, true).UseShellExecute);
+            Assert.IsTrue(PStartInfo.CreateCMDDosCommandProcess("dir", true).UseShellExecute);
+            File.Delete(script);
         }
 
         [Test]

@@ -141,6 +141,12 @@ namespace PHTest
                 //
                 if (IPAddress.TryParse(host, out hostAsIp))
                 {
+                    // A loopback address is always this machine's own
+                    if (IPAddress.IsLoopback(hostAsIp))
+                    {
+                        return true;
+                    }
+
                     //
                     // Get the local IP address array
                     //
@@ -210,19 +216,15 @@ namespace PHTest
             {                
                 if (!IPAddress.TryParse(host, out address))
                 {
-                    // Only the first resolved address is used. When it is IPv6, the first local
-                    // IPv4 address is returned instead of anything belonging to the remote host.
-                    address = Dns.GetHostEntry(host).AddressList[0];
+                    // The first resolved address is used. When it is IPv6, the host's own first
+                    // IPv4 address is taken instead, if it has one.
+                    IPAddress[] hostAddresses = Dns.GetHostEntry(host).AddressList;
+                    address = hostAddresses[0];
 
                     if (address.ToString().Contains("::"))
                     {
-                        // is v6, get the ipv4 mapping of the address
-                        // from v6 to v4
-                        // 127.0.0.1 == ::1
-
-                        String[] allLocalAddressesOfV4and6 = GetAllLocalIPAddresses();
-                        // The first index will be ipv4
-                        address = IPAddress.Parse(allLocalAddressesOfV4and6[0]);
+                        // is v6, get the ipv4 address of the same host
+                        address = Array.Find(hostAddresses, hostAddress => hostAddress.AddressFamily == AddressFamily.InterNetwork) ?? address;
                     }
                  }
             }
@@ -239,7 +241,7 @@ namespace PHTest
 
             if (ip != null && port > 0)
             {
-                // The client is closed only after a successful connect.
+                // The client is closed whether the connect succeeds or not.
                 TcpClient client = new TcpClient();
                 try
                 {
@@ -249,6 +251,7 @@ namespace PHTest
                 }                
                 catch (Exception ex)
                 {                
+                    client.Close();
                 }
             }
 
@@ -316,6 +319,7 @@ namespace PHTest
                 }
             }
 
+            pingSender.Dispose();
             return bPinged;
         }
 
@@ -358,6 +362,7 @@ namespace PHTest
             uint driveType = Convert.ToUInt32(share["DriveType"]); // CDROM = 5, Removable Disk = 2, Hard Drive = 3, Network Drive = 4
             String sharePath = Convert.ToString(share["ProviderName"]); 
 
+            share.Dispose();
             share = null;
 
             // The drive is a network mapped drive, so lets return the mapped path

@@ -64,8 +64,7 @@ namespace PHTest
                 string cmdLine = @"/C " + '"' + scriptFileNPath + '"';
                 // Find Path for cmd.exe...
                 string cmdPath = env.GetFolderPath(env.SpecialFolder.System);
-                // UseShellExecute is false here, so the runas verb set below has no effect on
-                // elevation.
+                // The runas verb set below needs UseShellExecute, so it is turned on with it.
                 diag.ProcessStartInfo startInfo = new diag.ProcessStartInfo(cmdPath + @"\CMD.exe", cmdLine);
                 startInfo.CreateNoWindow = true;
                 startInfo.UseShellExecute = false;
@@ -73,6 +72,7 @@ namespace PHTest
                 if (bUseRunAs)
                 {
                     startInfo.Verb = @"runas";
+                    startInfo.UseShellExecute = true;
                 }
                 startInfo.WorkingDirectory = Path.GetDirectoryName(scriptFileNPath);
                 return startInfo;
@@ -100,6 +100,7 @@ namespace PHTest
                 if (bUseRunAs)
                 {
                     startInfo.Verb = @"runas";
+                    startInfo.UseShellExecute = true;
                 }
                 return startInfo;
 

@@ -39,6 +39,8 @@ namespace PHTest
                 // the command to execute is valid
                 if (processStart != null && System.IO.File.Exists(processStart.FileName))
                 {
+                    // The output is only read without the shell, so the command runs unelevated.
+                    processStart.UseShellExecute = false;
                     processStart.RedirectStandardOutput = true;
                     try
                     {
@@ -54,6 +56,8 @@ namespace PHTest
                         
                         if (String.IsNullOrEmpty(strOut))
                             strOut = p.StandardOutput.ReadToEnd();
+
+                        p.Dispose();
                     }
                     catch (Exception ex)
                     {
@@ -91,15 +95,17 @@ namespace PHTest
 
                 try
                 {
-                    Process p = Process.Start(processStart);
-                    _StartedProcesses[(UInt32)p.Id] = fileName;
-
-                    if (bWait)
+                    using (Process p = Process.Start(processStart))
                     {
-                        p.WaitForExit();
-                    }
+                        _StartedProcesses[(UInt32)p.Id] = fileName;
 
-                    return (UInt32)p.Id;
+                        if (bWait)
+                        {
+                            p.WaitForExit();
+                        }
+
+                        return (UInt32)p.Id;
+                    }
                 }
                 catch (Exception)
                 {

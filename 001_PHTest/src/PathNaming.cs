@@ -65,6 +65,8 @@ namespace PHTest
         {
             if (!string.IsNullOrEmpty(FileName))
             {
+                // GetFileName throws on characters invalid in paths, which no file name may hold.
+                if (FileName.IndexOfAny(Path.GetInvalidPathChars()) >= 0) return false;
                 // Only the last path segment is checked, so folder parts are not validated here.
                 FileName = Path.GetFileName(FileName);
                 char[] list = Path.GetInvalidFileNameChars();
@@ -81,9 +83,10 @@ namespace PHTest
         {
             if (!string.IsNullOrEmpty(DirectoryPath))
             {
-                // GetDirectoryName returns null for a root such as "C:\", which makes the Contains
-                // call below throw.
-                DirectoryPath = Path.GetDirectoryName(DirectoryPath);
+                // GetDirectoryName throws on characters invalid in paths, and returns null for a
+                // root such as "C:\", which is then checked itself.
+                if (DirectoryPath.IndexOfAny(Path.GetInvalidPathChars()) >= 0) return false;
+                DirectoryPath = Path.GetDirectoryName(DirectoryPath) ?? DirectoryPath;
                 char[] list = Path.GetInvalidPathChars();
                 foreach (char c in list)
                 {

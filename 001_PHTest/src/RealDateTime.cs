@@ -42,6 +42,8 @@ namespace PHTest
 
                 //get the response string
                 string responseString = reader.ReadToEnd();
+                reader.Close();
+                response.Close();
 
                 //check to make sure something is returned
                 if (!string.IsNullOrEmpty(responseString))
@@ -149,8 +151,11 @@ namespace PHTest
                 tcpClient = new TcpClient(host, 13);
                 tcpClient.ReceiveTimeout = PHRegistry.CheckTimeout;
 
-                StreamReader reader = new StreamReader(tcpClient.GetStream());
-                response = reader.ReadToEnd();
+                using (tcpClient)
+                using (StreamReader reader = new StreamReader(tcpClient.GetStream()))
+                {
+                    response = reader.ReadToEnd();
+                }
 
                 //parse string
 

@@ -177,6 +177,8 @@ namespace PHTest
                 WebClient client = new WebClient();
                 Stream stream = client.OpenRead(wsdlUrl);
                 ServiceDescription serviceDescription = ServiceDescription.Read(stream);
+                stream.Close();
+                client.Dispose();
                 serviceDescriptionImporter = new ServiceDescriptionImporter();
                 // Soap selects the SOAP 1.1 binding so one client proxy class is generated for it.
                 serviceDescriptionImporter.ProtocolName = @"Soap";
