@@ -582,8 +582,8 @@ namespace PhoneHome.Lib.Tools
             MemoryStream ms = new MemoryStream();
 
             //key me up
-            sa.Key = GetLegalKey(key, encryptionMode);
-            sa.IV = GetLegalVectorSize(key, encryptionMode);
+            sa.Key = GetLegalKey(key, encryptionMode, sa);
+            sa.IV = GetLegalVectorSize(key, encryptionMode, sa);
 
             //encrypt
             ICryptoTransform encrypt = sa.CreateEncryptor();
@@ -605,8 +605,8 @@ namespace PhoneHome.Lib.Tools
             MemoryStream ms = new MemoryStream(ciphertext, 0, ciphertext.Length);
 
             //key me up
-            sa.Key = GetLegalKey(key, encryptionMode);
-            sa.IV = GetLegalVectorSize(key, encryptionMode);
+            sa.Key = GetLegalKey(key, encryptionMode, sa);
+            sa.IV = GetLegalVectorSize(key, encryptionMode, sa);
 
             //decrypt
             ICryptoTransform decrypt = sa.CreateDecryptor();
@@ -646,7 +646,7 @@ namespace PhoneHome.Lib.Tools
             return sa;
         }
 
-        byte[] GetLegalKey(string Key, string encryptionMode)
+        byte[] GetLegalKey(string Key, string encryptionMode, SymmetricAlgorithm sa)
         {
             //return legal keysizes for requested algorithm
             string tempKey = Key;
@@ -676,19 +676,16 @@ namespace PhoneHome.Lib.Tools
 
             //a shorter key is padded with zeros up to the next legal size
             byte[] legalKey = System.Text.Encoding.ASCII.GetBytes(tempKey);
-            using (SymmetricAlgorithm sa = GetEncryptionProviderObject(encryptionMode))
+            int legalLength = legalKey.Length;
+            while (!sa.ValidKeySize(legalLength * 8))
             {
-                int legalLength = legalKey.Length;
-                while (!sa.ValidKeySize(legalLength * 8))
-                {
-                    legalLength++;
-                }
-                Array.Resize(ref legalKey, legalLength);
+                legalLength++;
             }
+            Array.Resize(ref legalKey, legalLength);
             return legalKey;
         }
 
-        byte[] GetLegalVectorSize(string Key, string encryptionMode)
+        byte[] GetLegalVectorSize(string Key, string encryptionMode, SymmetricAlgorithm sa)
         {
             //return same legal keysizes as iv
             string tempKey = Key;
@@ -718,10 +715,7 @@ namespace PhoneHome.Lib.Tools
 
             //a shorter vector is padded with zeros up to the block size
             byte[] legalVector = System.Text.Encoding.ASCII.GetBytes(tempKey);
-            using (SymmetricAlgorithm sa = GetEncryptionProviderObject(encryptionMode))
-            {
-                Array.Resize(ref legalVector, sa.BlockSize / 8);
-            }
+            Array.Resize(ref legalVector, sa.BlockSize / 8);
             return legalVector;
         }
         #endregion
