@@ -15,9 +15,9 @@ namespace PHTest
         private const String CheckTimeoutValueName = "CheckTimeout";
         private const String CallTimeoutValueName = "CallTimeout";
 
-        private const Int32 DefaultTimeout = 6500;
-        private const Int32 LowestTimeout = 6500;
-        private const Int32 HighestTimeout = 180000;
+        internal const Int32 DefaultTimeout = 6500;
+        internal const Int32 LowestTimeout = 6500;
+        internal const Int32 HighestTimeout = 180000;
 
         #endregion
 

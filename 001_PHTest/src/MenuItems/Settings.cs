@@ -22,14 +22,12 @@ namespace PHTest.MenuItems
             StringBuilder sb = new StringBuilder();
             sb.Append("Url Check Connection Timout. \n");
             sb.Append("The timeout value to try to connect to the webservice. \n");
-            // These literals repeat the default 6500 ms and range 6500 to 180000; the real check
-            // is PHRegistry.IsValidValue, so keep them in step.
-            sb.Append(string.Format("The default is {0} ms. \n\n", 6500));
+            sb.Append(string.Format("The default is {0} ms. \n\n", PHRegistry.DefaultTimeout));
             sb.Append("Web Service Call Timout. \n");
             sb.Append("The timeout value to try to make a call to the webservice. \n");
-            sb.Append(string.Format("The default is {0} ms. \n\n", 6500));
+            sb.Append(string.Format("The default is {0} ms. \n\n", PHRegistry.DefaultTimeout));
             sb.Append("For Slow Internet Connections you may need to change the values as needed.\n");
-            sb.Append(string.Format("Lowest possible value is {0}. Highest possible value is {1}.\n", 6500, 180000));
+            sb.Append(string.Format("Lowest possible value is {0}. Highest possible value is {1}.\n", PHRegistry.LowestTimeout, PHRegistry.HighestTimeout));
             txtDescription.Text = sb.ToString();
             txtCheckTimeout.Text = PHRegistry.CheckTimeout.ToString();
             txtCallTimeout.Text = PHRegistry.CallTimeout.ToString();
@@ -37,8 +35,8 @@ namespace PHTest.MenuItems
 
         private void btnDefault_Click(object sender, EventArgs e)
         {
-            txtCheckTimeout.Text = 6500.ToString();
-            txtCallTimeout.Text = 6500.ToString();
+            txtCheckTimeout.Text = PHRegistry.DefaultTimeout.ToString();
+            txtCallTimeout.Text = PHRegistry.DefaultTimeout.ToString();
             // Defaults are saved straight away but the form stays open.
             Save(false);
         }
@@ -58,12 +56,12 @@ namespace PHTest.MenuItems
                 int CallTo = int.Parse(this.txtCallTimeout.Text);
                 if (!PHRegistry.IsValidValue(CheckTo))
                 {
-                    MessageBox.Show(string.Format("Invalid Value. CheckTimeout must be between {0} and {1}", 6500.ToString(), 180000.ToString()));
+                    MessageBox.Show(string.Format("Invalid Value. CheckTimeout must be between {0} and {1}", PHRegistry.LowestTimeout.ToString(), PHRegistry.HighestTimeout.ToString()));
                     return;
                 }
                 if (!PHRegistry.IsValidValue(CallTo))
                 {
-                    MessageBox.Show(string.Format("Invalid Value. CallTimeout must be between {0} and {1}", 6500.ToString(), 180000.ToString()));
+                    MessageBox.Show(string.Format("Invalid Value. CallTimeout must be between {0} and {1}", PHRegistry.LowestTimeout.ToString(), PHRegistry.HighestTimeout.ToString()));
                     return;
                 }
                 // Both values are checked before either is assigned, so a bad second value leaves
