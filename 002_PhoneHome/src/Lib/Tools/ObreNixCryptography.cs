@@ -88,17 +88,12 @@ namespace PhoneHome.Lib.Tools
 
         public string EncryptText(string text, string key, string encryptionMode)
         {
-            byte[] tempResult = Encrypt(text, key, encryptionMode);
-            string tr = Convert.ToBase64String(tempResult);
-            return tr;
+            return Convert.ToBase64String(Encrypt(text, key, encryptionMode));
         }
 
         public string DecryptText(string text, string key, string encryptionMode)
         {
-            string retResult = string.Empty;
-            retResult = Decrypt(Convert.FromBase64String(text), key, encryptionMode);
-
-            return (retResult);
+            return (Decrypt(Convert.FromBase64String(text), key, encryptionMode));
         }
 
         public string EncryptText(string text, int key)
@@ -145,7 +140,7 @@ namespace PhoneHome.Lib.Tools
 
                     if (encryptedTextLength >= KeyStringLength)
                     {
-                        string keyEncryptedText = encryptedText.Substring(4, (encryptedTextLength - SplitKeyIndex) - 1);
+                        string keyEncryptedText = encryptedText.Substring(SplitKeyIndex, (encryptedTextLength - SplitKeyIndex) - 1);
                         decryptedText.Append(Decrypt(keyEncryptedText, key, encryptionType));
                     }
                 }
@@ -220,7 +215,7 @@ namespace PhoneHome.Lib.Tools
                             encryptedLength = encryptedText.Length - extraCharacters;
                             if (encryptedLength > 0)
                             {
-                                encryptedCharsPerCount = (int)decimal.Truncate((InvalidStringCharacters * extraCharacters) / encryptedLength);
+                                encryptedCharsPerCount = (InvalidStringCharacters * extraCharacters) / encryptedLength;
                             }
                             else
                             {
@@ -261,7 +256,7 @@ namespace PhoneHome.Lib.Tools
                         decryptedText.Append(validCharacters[encryptedCharacterIndex]);
                     }
 
-                    if (isFilename && (encryptedText[encryptedIndex] == @"\"[0]))
+                    if (isFilename && (encryptedText[encryptedIndex] == '\\'))
                     {
                         _currentRandomNumber = key;
                     }
@@ -330,7 +325,7 @@ namespace PhoneHome.Lib.Tools
 
             if (encryptedTextLength >= KeyStringLength)
             {
-                string embeddedKey = (encryptedText.Substring(0, 4) + encryptedText.Substring(encryptedTextLength - 1));
+                string embeddedKey = (encryptedText.Substring(0, SplitKeyIndex) + encryptedText.Substring(encryptedTextLength - 1));
                 key = DecryptKey(embeddedKey);
             }
 
@@ -374,14 +369,12 @@ namespace PhoneHome.Lib.Tools
 
         string Encrypt(string decryptedText, ObreNixTextEncryptionTypes encryptionType)
         {
-            int key;
-            string encryptedKey = string.Empty;
-            key = GenerateEncryptionKey();
-            encryptedKey = EncryptKey(key);
+            int key = GenerateEncryptionKey();
+            string encryptedKey = EncryptKey(key);
 
             string encryptedValue = Encrypt(decryptedText, key, encryptionType);
 
-            encryptedValue = encryptedKey.Substring(0, 4) + encryptedValue + encryptedKey.Substring(SplitKeyIndex, encryptedKey.Length - SplitKeyIndex);
+            encryptedValue = encryptedKey.Substring(0, SplitKeyIndex) + encryptedValue + encryptedKey.Substring(SplitKeyIndex, encryptedKey.Length - SplitKeyIndex);
 
             return (encryptedValue);
         }
@@ -492,7 +485,7 @@ namespace PhoneHome.Lib.Tools
                 currentKeyDiff = decryptedKey & EncryptionKeyBitMask;
                 if (currentKeyDiff == 0)
                 {
-                    currentKeyDiff = EncryptionKeyShift + 12;
+                    currentKeyDiff = EncryptionKeyBitMask + 1;
                 }
 
                 decryptedKey >>= EncryptionKeyShift;
@@ -510,9 +503,7 @@ namespace PhoneHome.Lib.Tools
             _currentRandomNumber = ((_currentRandomNumber * RandomNumberMultiplier) + RandomNumberExtraValue) & RandomNumberBitMask;
             float randomNumber = _currentRandomNumber / RandomNumberDivisor;
 
-            int result = (int)decimal.Truncate((decimal)(seed * randomNumber));
-
-            return result;
+            return (int)decimal.Truncate((decimal)(seed * randomNumber));
         }
 
         string GenerateEncryptionCode(int seed)
@@ -551,7 +542,6 @@ namespace PhoneHome.Lib.Tools
                 int previousRandomNumber = _currentRandomNumber;
                 _currentRandomNumber = seed;
 
-                string resultString;
                 int charSelected;
 
                 while (validCharacters.Length > 0)
@@ -563,9 +553,7 @@ namespace PhoneHome.Lib.Tools
 
                 _currentRandomNumber = previousRandomNumber;
 
-                resultString = encryptionCode.ToString();
-
-                return (resultString);
+                return (encryptionCode.ToString());
             }
             catch (Exception ex)
             {
@@ -576,8 +564,7 @@ namespace PhoneHome.Lib.Tools
         byte[] Encrypt(string text, string key, string encryptionMode)
         {
             //setup
-            SymmetricAlgorithm sa = null;
-            sa = GetEncryptionProviderObject(encryptionMode);
+            SymmetricAlgorithm sa = GetEncryptionProviderObject(encryptionMode);
             byte[] txt = System.Text.Encoding.UTF8.GetBytes(text);
             MemoryStream ms = new MemoryStream();
 
@@ -600,8 +587,7 @@ namespace PhoneHome.Lib.Tools
         string Decrypt(byte[] ciphertext, string key, string encryptionMode)
         {
             //setup
-            SymmetricAlgorithm sa = null;
-            sa = GetEncryptionProviderObject(encryptionMode);
+            SymmetricAlgorithm sa = GetEncryptionProviderObject(encryptionMode);
             MemoryStream ms = new MemoryStream(ciphertext, 0, ciphertext.Length);
 
             //key me up
