@@ -18,7 +18,7 @@ namespace PhoneHome.Lib.Tools
             int tmpLimit = limit;
             byte Temporary;
 
-            byte cryptNum = (byte)(((byte)89) ^ limit);
+            byte cryptNum = (byte)(89 ^ limit);
 
             tmpLimit = limit;
             tmpLimit -= tmpLimit % 2;
@@ -28,11 +28,7 @@ namespace PhoneHome.Lib.Tools
             halfLimit = tmpLimit;
             for (int index = halfLimit - 1; index >= 0; index--)
             {
-                if (index >= halfLimit-index-1)
-                {
-
-                }
-                else
+                if (index < halfLimit - index - 1)
                 {
                     break;
                 }
@@ -43,11 +39,7 @@ namespace PhoneHome.Lib.Tools
 
             for (int index = halfLimit - 1; index >= 0; index--)
             {
-                if (index >= halfLimit-index-1)
-                { 
-                    
-                }
-                else
+                if (index < halfLimit - index - 1)
                 {
                     break;
                 }
@@ -61,11 +53,7 @@ namespace PhoneHome.Lib.Tools
                 if (index%2 == 0)
                 {
                     halfLimit = (tmpLimit - (index / 2));
-                    if (halfLimit >= 0)
-                    { 
-                        
-                    }
-                    else
+                    if (halfLimit < 0)
                     {
                         break;
                     }
@@ -73,11 +61,7 @@ namespace PhoneHome.Lib.Tools
                 else
                 {
                     halfLimit = tmpLimit + ((index - 1) / 2);
-                    if (halfLimit < limit)
-                    {
-
-                    }
-                    else
+                    if (halfLimit >= limit)
                     {
                         break;
                     }
@@ -98,9 +82,7 @@ namespace PhoneHome.Lib.Tools
         }
         public static string DecryptString(string EncryptString)
         {
-            byte[] tempEnd;
-            tempEnd = DecryptBinary(EncryptString);
-            return (SimpleStringBinaryConverter.GetString(tempEnd));
+            return (SimpleStringBinaryConverter.GetString(DecryptBinary(EncryptString)));
         }
         public static byte[] DecryptBinary(string EncryptString)
         {
@@ -111,7 +93,7 @@ namespace PhoneHome.Lib.Tools
             int tmpLimit = limit;
             byte Temporary;
 
-            byte cryptNum = (byte)(((byte)89) ^ limit);
+            byte cryptNum = (byte)(89 ^ limit);
             
             tmpLimit = limit;
             tmpLimit -= tmpLimit % 2;
@@ -122,11 +104,7 @@ namespace PhoneHome.Lib.Tools
                 if (index % 2 == 0)
                 {
                     halfLimit = (tmpLimit - (index / 2));
-                    if (halfLimit >= 0)
-                    {
-
-                    }
-                    else
+                    if (halfLimit < 0)
                     {
                         break;
                     }
@@ -134,11 +112,7 @@ namespace PhoneHome.Lib.Tools
                 else
                 {
                     halfLimit = tmpLimit + ((index - 1) / 2);
-                    if (halfLimit < limit)
-                    {
-
-                    }
-                    else
+                    if (halfLimit >= limit)
                     {
                         break;
                     }
@@ -158,11 +132,7 @@ namespace PhoneHome.Lib.Tools
             halfLimit = tmpLimit;
             for (int index = halfLimit - 1; index >= 0; index--)
             {
-                if (index >= halfLimit - index - 1)
-                {
-
-                }
-                else
+                if (index < halfLimit - index - 1)
                 {
                     break;
                 }
@@ -173,11 +143,7 @@ namespace PhoneHome.Lib.Tools
 
             for (int index = halfLimit - 1; index >= 0; index--)
             {
-                if (index >= halfLimit - index - 1)
-                { 
-
-                }
-                else
+                if (index < halfLimit - index - 1)
                 {
                     break;
                 }
