@@ -209,7 +209,6 @@ namespace PHTest
 
         public static IPAddress GetIpForHost(String host)
         {
-            String hostName = String.Empty;
             IPAddress address = null;
 
             try

@@ -59,9 +59,8 @@ namespace PHTest
 
                         p.Dispose();
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
-                        String strException = ex.Message;
                     }
                 }
 

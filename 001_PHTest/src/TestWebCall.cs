@@ -138,10 +138,9 @@ namespace PHTest
             // Web Service Call Timeout.
             ((WebClientProtocol)service).Timeout = PHRegistry.CallTimeout;
             
-            Object T_Object = serviceType.InvokeMember(methodName, BindingFlags.InvokeMethod, null, service, args);
             // Throws InvalidCastException if the service returns something other than T; a null
             // result casts to null for a reference type.
-            return (T)T_Object;
+            return (T)serviceType.InvokeMember(methodName, BindingFlags.InvokeMethod, null, service, args);
         }
 
         // BuildAssemblyFromWSDL: Returns the assembly compliled from the WSDL (Web Service Description Language)...
