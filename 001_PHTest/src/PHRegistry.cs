@@ -9,7 +9,7 @@ namespace PHTest
     /// </summary>
     internal static class PHRegistry
     {
-        #region Private Variables
+        #region Constants
 
         private const String RegistryKeyPath = @"Software\PHConnectionTest";
         private const String CheckTimeoutValueName = "CheckTimeout";
